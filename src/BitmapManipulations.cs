@@ -4,7 +4,7 @@ using System.Drawing.Imaging;
 using System.Collections.Generic;
 
 namespace IrregularSlitScan {
-    class BitmapManipulations {
+    public class BitmapManipulations {
         [System.Runtime.InteropServices.DllImport("kernel32", EntryPoint = "RtlMoveMemory")]
         private extern static unsafe void MoveMemory(void* desination, void* source, int length);
 
@@ -133,9 +133,7 @@ namespace IrregularSlitScan {
             for (int i = 0; i < points.Count; i++) {
                 pointX = points[i].X;
                 pointY = points[i].Y;
-                // Points on the last column or last row are skipped as well as those outside the
-                // image.
-                if (pointX >= 0 && pointY >= 0 && pointX < lastColumn && pointY < lastLine) {
+                if (pointX >= 0 && pointY >= 0 && pointX <= lastColumn && pointY <= lastLine) {
                     byte* sourceDataPointer = (byte*)(((byte*)(sourcePtr)) + pointY * sourceStride + pointX * 3);
                     *sourceDataPointer++ = 0;
                     *sourceDataPointer++ = 0;
