@@ -8,7 +8,7 @@ namespace IrregularSlitScan {
         [System.Runtime.InteropServices.DllImport("kernel32", EntryPoint = "RtlMoveMemory")]
         private extern static unsafe void MoveMemory(void* desination, void* source, int length);
 
-        public static unsafe void Color(Bitmap bm, byte R, byte B, byte G) {
+        public static unsafe void Color(Bitmap bm, byte R, byte G, byte B) {
             var bmData = bm.LockBits(new Rectangle(0, 0,
                                bm.Width, bm.Height),
                    System.Drawing.Imaging.ImageLockMode.ReadWrite,
@@ -23,8 +23,8 @@ namespace IrregularSlitScan {
             for (int y = 0; y < lineLimit; y++) {
                 //column
                 for (int x = 0; x < columnLimit; x++) {
-                    *p++ = G;                            //輸出像素 G數值
                     *p++ = B;                        //輸出像素 B數值
+                    *p++ = G;                            //輸出像素 G數值
                     *p++ = R;                        //輸出像素 R數值
                 }
                 p += nOffset;
@@ -32,7 +32,7 @@ namespace IrregularSlitScan {
             bm.UnlockBits(bmData);
         }
 
-        public static unsafe void ColorVerticalLine(Bitmap bm, int column, byte R, byte B, byte G) {
+        public static unsafe void ColorVerticalLine(Bitmap bm, int column, byte R, byte G, byte B) {
             var bmData = bm.LockBits(new Rectangle(0, 0,
                                bm.Width, bm.Height),
                    System.Drawing.Imaging.ImageLockMode.ReadWrite,
@@ -45,8 +45,8 @@ namespace IrregularSlitScan {
             p += column * 3;
             //line
             for (int y = 0; y < lineLimit; y++) {
-                *p++ = G;                            //輸出像素 G數值
                 *p++ = B;                        //輸出像素 B數值
+                *p++ = G;                            //輸出像素 G數值
                 *p++ = R;                        //輸出像素 R數值
                 // The 3 bytes just written are taken off so the pointer lands on the same column
                 // in the next row.
