@@ -64,13 +64,13 @@ namespace IrregularSlitScan {
             int stride = bmData.Stride;
             // Each row moves width-1 pixels one step left, so the leftmost column is dropped and
             // the last column keeps its old bytes until it is overwritten.
-            int byteCountInRow = 3 * ((int)bm.Width - 1);
+            int byteCountInRow = 3 * (bm.Width - 1);
             int lastRow = bmData.Height - 1;
             for(int i = lastRow; i >= 0; i--) {
-                byte* leftShiftPtr = (byte*)((byte*)(Scan0) + i * stride);
+                byte* leftShiftPtr = (byte*)Scan0 + i * stride;
                 // MoveMemory handles overlapping ranges, which this in-place shift needs because
                 // source and destination overlap by all but 3 bytes.
-                MoveMemory((void*)leftShiftPtr, (void*)(leftShiftPtr + 3), byteCountInRow);
+                MoveMemory(leftShiftPtr, leftShiftPtr + 3, byteCountInRow);
             }
             bm.UnlockBits(bmData);
         }
@@ -104,10 +104,10 @@ namespace IrregularSlitScan {
                 int pointX = points[y].X;
                 // Source coordinates are used without a range check, so every point must lie
                 // inside the source bitmap.
-                byte* sourceLineScan = (byte*)(((byte*)(sourcePtr)) + pointY * sourceStride + pointX * 3);
+                byte* sourceLineScan = (byte*)sourcePtr + pointY * sourceStride + pointX * 3;
                 // Every sampled pixel goes into the rightmost column, so calling ShiftLeft first
                 // keeps the older columns.
-                byte* destinationLineScan = (byte*)(((byte*)(destinationPtr)) + y * destinationStride + columnLimit * 3);
+                byte* destinationLineScan = (byte*)destinationPtr + y * destinationStride + columnLimit * 3;
                 *destinationLineScan++ = *sourceLineScan++;
                 *destinationLineScan++ = *sourceLineScan++;
                 *destinationLineScan = *sourceLineScan;
@@ -134,7 +134,7 @@ namespace IrregularSlitScan {
                 pointX = points[i].X;
                 pointY = points[i].Y;
                 if (pointX >= 0 && pointY >= 0 && pointX <= lastColumn && pointY <= lastLine) {
-                    byte* sourceDataPointer = (byte*)(((byte*)(sourcePtr)) + pointY * sourceStride + pointX * 3);
+                    byte* sourceDataPointer = (byte*)sourcePtr + pointY * sourceStride + pointX * 3;
                     *sourceDataPointer++ = 0;
                     *sourceDataPointer++ = 0;
                     *sourceDataPointer = 255;
