@@ -38,7 +38,6 @@ namespace IrregularSlitScan {
                    System.Drawing.Imaging.ImageLockMode.ReadWrite,
                    PixelFormat.Format24bppRgb);
             int lineLimit = bmData.Height;             //高度
-            int columnLimit = bmData.Width;             //寬度
             int nOffset = bmData.Stride;                //修正係數
             byte* p = (byte*)bmData.Scan0;              //記憶體起始位址
             // The column is not range-checked, so it must lie between 0 and Width-1.
